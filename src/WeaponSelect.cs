@@ -39,6 +39,7 @@ public class WeaponSelect : MonoBehaviour
     {
         yield return new WaitForSeconds(time);
         canSelect = true;
+        coroutineStarted = false;
     }
     IEnumerator HideTimer(float time)
     {
@@ -63,11 +64,8 @@ public class WeaponSelect : MonoBehaviour
             }
             weapons[startingWeapon].SetActive(true);//activate
             canSelect = false;
-            // coroutineStarted is cleared in the same frame it is set, so the else branch below
-            // turns canSelect back on the next frame without waiting the 0.5 seconds.
             coroutineStarted = true;
             StartCoroutine(SelectTimer(0.5f));
-            coroutineStarted = false;
         }
         else if (Input.GetAxis("Mouse ScrollWheel") < 0 && canSelect == true)
         {
@@ -84,7 +82,6 @@ public class WeaponSelect : MonoBehaviour
             canSelect = false;
             coroutineStarted = true;
             StartCoroutine(SelectTimer(0.5f));
-            coroutineStarted = false;
         }
         else
         {

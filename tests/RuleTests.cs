@@ -65,6 +65,15 @@ public class RuleTests : SceneTests
     }
 
     [Fact]
+    public void HalfASecondBetweenSwitches()
+    {
+        scene.Run("scroll=1*20");
+        Assert.True(scene.guns[1].activeSelf);
+        scene.Run("scroll=1*10");
+        Assert.True(scene.guns[2].activeSelf);
+    }
+
+    [Fact]
     public void KinematicBodiesAndHitsFromAbovePushNothing()
     {
         scene.crate.GetComponent<Rigidbody>().isKinematic = true;
