@@ -49,6 +49,12 @@ public class WeaponSelect : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        if (Input.GetKey("h") && canHide == true)
+        {
+            hideBholes = !hideBholes;
+            canHide = false;
+            StartCoroutine(HideTimer(0.5f));
+        }
         if(Input.GetAxis("Mouse ScrollWheel") > 0 && canSelect == true)
         {
             weapons[startingWeapon].SetActive(false);//deactivate

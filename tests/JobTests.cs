@@ -188,6 +188,24 @@ public class JobTests : SceneTests
     }
 
     [Fact]
+    public void BulletHoles()
+    {
+        scene.Run("h*16");
+        Assert.False(WeaponSelect.hideBholes);
+        scene.Run("*20");
+        scene.Run("mouse0*30");
+        Assert.Equal(1, scene.Count<BulletHoleScript>());
+        scene.Run("*60");
+        Assert.Equal(1, scene.Count<BulletHoleScript>());
+        scene.Run("*40");
+        Assert.Equal(0, scene.Count<BulletHoleScript>());
+        scene.Run("h");
+        Assert.True(WeaponSelect.hideBholes);
+        scene.Run("mouse0*30");
+        Assert.Equal(0, scene.Count<BulletHoleScript>());
+    }
+
+    [Fact]
     public void LightButton()
     {
         scene.Run("mouse0*30");
