@@ -14,6 +14,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> doomed = new List<GameObject>();
         static readonly List<(MonoBehaviour owner, IEnumerator routine, float at)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static int frames;
 
         public static void Reset()
         {
@@ -24,6 +25,7 @@ namespace UnityEngine
             touching.Clear();
             Input.Reset();
             Cursor.lockState = CursorLockMode.None;
+            frames = 0;
             Time.time = 0;
         }
 
@@ -73,7 +75,7 @@ namespace UnityEngine
             }
             doomed.ForEach(Leave);
             doomed.Clear();
-            Time.time += Time.deltaTime;
+            Time.time = ++frames * Time.deltaTime;
         }
 
         internal static void Resume(MonoBehaviour owner, IEnumerator routine)
