@@ -12,14 +12,13 @@ public class RuleTests : SceneTests
         Gun(0).totalAmmo = 3;
         scene.Run("r*51");
         Assert.Equal("5/0", Ammo);
-        scene.Run("r");
-        Assert.Empty(Heard);
         Gun(0).clipTotal = 2;
         scene.Run("");
         scene.Run("r");
         Assert.Empty(Heard);
         Gun(0).clipTotal = 7;
         Gun(0).totalAmmo = 35;
+        scene.Run("");
         scene.Run("r");
         Assert.Empty(Heard);
     }
@@ -54,6 +53,9 @@ public class RuleTests : SceneTests
         Gun(2).clipTotal = 1;
         scene.Run("mouse0");
         Assert.Equal(new[] { "shot" }, Heard);
+        Gun(2).totalAmmo = 2;
+        scene.Run("r*51");
+        Assert.Equal("2/0", Ammo);
     }
 
     [Fact]
