@@ -90,14 +90,14 @@ namespace UnityEngine
         // Moves the bodies, then tells both objects of each pair with a body that has begun to overlap.
         static void Step()
         {
-            foreach (Rigidbody body in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody>()))
+            foreach (Rigidbody body in Active<Rigidbody>())
             {
                 if (!body.isKinematic)
                 {
                     body.transform.position += body.velocity * Time.deltaTime;
                 }
             }
-            List<Collider> colliders = Colliders().ToList();
+            List<Collider> colliders = Active<Collider>().ToList();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -115,9 +115,10 @@ namespace UnityEngine
             touching = now;
         }
 
-        internal static IEnumerable<Collider> Colliders()
+        // The components of type T on the objects that are active in the scene.
+        internal static IEnumerable<T> Active<T>()
         {
-            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>());
+            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
         }
 
         static List<MonoBehaviour> Scripts()

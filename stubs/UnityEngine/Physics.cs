@@ -70,7 +70,7 @@ namespace UnityEngine
         {
             transform.position += motion;
             float length = motion.magnitude;
-            foreach (Collider other in Engine.Colliders().ToList())
+            foreach (Collider other in Engine.Active<Collider>().ToList())
             {
                 if (other == this || !Overlaps(other))
                 {
@@ -115,7 +115,7 @@ namespace UnityEngine
     {
         public static bool CheckSphere(Vector3 position, float radius, LayerMask layerMask)
         {
-            return Engine.Colliders().Any(c => (layerMask.value & 1 << c.gameObject.layer) != 0 && c.Distance(position) <= radius);
+            return Engine.Active<Collider>().Any(c => (layerMask.value & 1 << c.gameObject.layer) != 0 && c.Distance(position) <= radius);
         }
     }
 }
