@@ -12,7 +12,6 @@ public class RuleTests : SceneTests
         Gun(0).totalAmmo = 3;
         scene.Run("r*51");
         Assert.Equal("5/0", Ammo);
-        Gun(0).clipTotal = 2;
         scene.Run("");
         scene.Run("r");
         Assert.Empty(Heard);
