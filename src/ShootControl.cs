@@ -105,7 +105,11 @@ public class ShootControl : MonoBehaviour
     IEnumerator ShootTimer(float time)
     {
         yield return new WaitForSeconds(time);
-        canShoot = true;
+        // A reload started meanwhile keeps shooting locked until it ends.
+        if (canReload == true)
+        {
+            canShoot = true;
+        }
     }
     IEnumerator ReloadTimer(float time)
     {

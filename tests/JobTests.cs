@@ -159,6 +159,10 @@ public class JobTests : SceneTests
         Assert.Empty(Bullets);
         scene.Run("");
         Assert.Equal("7/30", Ammo);
+        scene.Run("mouse0");
+        scene.Run("r*20");
+        scene.Run("mouse0");
+        Assert.Equal("6/30", Ammo);
     }
 
     [Fact]
