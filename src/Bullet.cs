@@ -37,7 +37,8 @@ public class Bullet : MonoBehaviour
         StartCoroutine(bulletLifespan(0.1f));
         if (collision.collider.tag != "Player")
         {
-            audPistolBullet.Play();
+            // Played at the hit point, so destroying the bullet below does not cut the sound off.
+            AudioSource.PlayClipAtPoint(audPistolBullet.clip, transform.position);
             if (WeaponSelect.hideBholes == false)
             {
                 // The hole is placed at the position from two physics steps back, so it sits

@@ -46,9 +46,10 @@ namespace UnityEngine
         }
 
         // One frame: Awake and Start once each, FixedUpdate, the physics step, Update, the coroutines
-        // whose wait is over, then the destroyed objects leave and time advances.
+        // whose wait is over, then the destroyed objects leave, with the sounds they began, and time advances.
         public static void Frame()
         {
+            int sounds = heard.Count;
             foreach (MonoBehaviour script in Scripts().Where(s => !s.awoken))
             {
                 script.awoken = Send(script, "Awake");
@@ -71,6 +72,14 @@ namespace UnityEngine
                 {
                     routines.Remove(waiting);
                     Resume(waiting.owner, waiting.routine);
+                }
+            }
+            // A sound whose object is destroyed in the frame that it began is cut off unheard.
+            for (int i = heard.Count - 1; i >= sounds; i--)
+            {
+                if (doomed.Contains(heard[i].source))
+                {
+                    heard.RemoveAt(i);
                 }
             }
             doomed.ForEach(Leave);

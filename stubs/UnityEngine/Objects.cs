@@ -232,6 +232,12 @@ namespace UnityEngine
     {
         public AudioClip clip;
 
+        // The clip plays at the point from no object of the scene's, so no destroy cuts it off.
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+            Engine.heard.Add((null, clip));
+        }
+
         public void Play()
         {
             PlayOneShot(clip, 1);
