@@ -29,6 +29,11 @@ public class Bullet : MonoBehaviour
     {
         // Force is applied once; speed acts as an impulse scale along the local negative X axis.
         rb.AddForce(-transform.right * speed);
+        // Until two physics steps have passed, the history holds the starting pose.
+        prevPosition[0] = prevPosition[1] = rb.position;
+        prevRotation[0] = prevRotation[1] = rb.rotation;
+        // A bullet that hits nothing is gone after its lifetime.
+        StartCoroutine(bulletLifespan(lifetime));
     }
     void OnCollisionEnter(Collision collision)
     {
