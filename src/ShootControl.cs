@@ -351,6 +351,8 @@ public class ShootControl : MonoBehaviour
     {
         if(isAI == false)
         {
+            // The label shows the gun in hand, also after switching back to one that has started.
+            AmmoUpdate();
             if(canShoot == false)
             {
                 // While this gun is busy, weapon switching is turned off; WeaponSelect turns it

@@ -174,6 +174,7 @@ public class JobTests : SceneTests
             Assert.Equal(new[] { expected }, Enumerable.Range(0, 3).Where(i => scene.guns[i].activeSelf));
             scene.Run("*30");
         }
+        Assert.Equal("7/35", Ammo);
         scene.Run("scroll=-1");
         Assert.True(scene.guns[2].activeSelf);
     }
