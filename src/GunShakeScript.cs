@@ -37,10 +37,10 @@ public class GunShakeScript : MonoBehaviour
         {
             // Mouse movement pushes the gun away from its rest position, scaled by swayAmount and
             // eased back by swaySmooth.
-            float holeX = Input.GetAxis("Mouse X") * swayAmount;
-            float holeY = Input.GetAxis("Mouse Y") * swayAmount;
+            float swayX = Input.GetAxis("Mouse X") * swayAmount;
+            float swayY = Input.GetAxis("Mouse Y") * swayAmount;
 
-            Vector3 finalMovementVector = new Vector3(holeX, holeY, 0);
+            Vector3 finalMovementVector = new Vector3(swayX, swayY, 0);
             transform.localPosition = Vector3.Lerp(transform.localPosition, initialPos + finalMovementVector, Time.deltaTime * swaySmooth);
         }
     }

@@ -225,7 +225,7 @@ public class ShootControl : MonoBehaviour
                 if (clipTotal > 0)
                 {
                     isShooting = true;
-                    GameObject bullet = Instantiate(projectile, transform.position, transform.rotation) as GameObject;
+                    Instantiate(projectile, transform.position, transform.rotation);
                     audPistol.PlayOneShot(shootSound, 1.0f);
                     clipTotal -= 1;
                     AmmoUpdate();
