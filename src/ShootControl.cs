@@ -292,7 +292,7 @@ public class ShootControl : MonoBehaviour
                 canShoot = false;
 
                 //Spread
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < bulletSpread.Length; i++)
                 {
                     widthSP = Random.Range(-1f, 1f);
                     heightSP = Random.Range(-1f, 1f);
@@ -305,14 +305,14 @@ public class ShootControl : MonoBehaviour
                 gunShakeRot = new Vector3(0, heightSP * maxshakeRot, widthSP * maxshakeRot);
                 gunShakeScript.ShakeGun(gunShakePos, gunShakeRot, shakeTime, shakeTime);
 
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < bulletSpread.Length; i++)
                 {
                     Instantiate(projectile, shotgunShot[i].transform.position, shotgunShot[i].transform.rotation);
                 }
 
                 audPistol.PlayOneShot(shootSound, 2.0f);
 
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < bulletSpread.Length; i++)
                 {
                     shotgunShot[i].transform.Rotate(-bulletSpread[i], Space.Self);
                 }
