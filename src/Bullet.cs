@@ -7,7 +7,7 @@ public class Bullet : MonoBehaviour
     [SerializeField]
     private float lifetime = 3.5f;
 
-    private AudioSource audPistolBullet;
+    private AudioSource audBullet;
     [SerializeField]
     private GameObject bulletHole;
 
@@ -23,7 +23,7 @@ public class Bullet : MonoBehaviour
     void Awake()
     {
         rb = GetComponent<Rigidbody>();
-        audPistolBullet = GetComponent<AudioSource>();
+        audBullet = GetComponent<AudioSource>();
     }
     private void Start()
     {
@@ -43,7 +43,7 @@ public class Bullet : MonoBehaviour
         if (collision.collider.tag != "Player")
         {
             // Played at the hit point, so destroying the bullet below does not cut the sound off.
-            AudioSource.PlayClipAtPoint(audPistolBullet.clip, transform.position);
+            AudioSource.PlayClipAtPoint(audBullet.clip, transform.position);
             if (WeaponSelect.hideBholes == false)
             {
                 // The hole is placed at the position from two physics steps back, so it sits

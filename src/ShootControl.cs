@@ -17,7 +17,7 @@ public class ShootControl : MonoBehaviour
     [SerializeField]
     private AudioClip pumpSound;
 
-    private AudioSource audPistol;
+    private AudioSource audGun;
 
     [SerializeField]
     private GameObject guntoShake;
@@ -94,7 +94,7 @@ public class ShootControl : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        audPistol = GetComponent<AudioSource>();
+        audGun = GetComponent<AudioSource>();
         // Each gun starts with a full clip and totalAmmo in reserve.
         clipTotal = clipSize;
         AmmoUpdate();
@@ -147,7 +147,7 @@ public class ShootControl : MonoBehaviour
                 while (clipTotal != clipSize)
                 {
                     yield return new WaitForSeconds(time); //reloadSpeed
-                    audPistol.PlayOneShot(reloadSound, 1.0f);
+                    audGun.PlayOneShot(reloadSound, 1.0f);
                     totalAmmo -= 1;
                     clipTotal += 1;
                     AmmoUpdate();
@@ -160,7 +160,7 @@ public class ShootControl : MonoBehaviour
                 while (totalAmmo != 0)
                 {
                     yield return new WaitForSeconds(time); //reloadSpeed
-                    audPistol.PlayOneShot(reloadSound, 1.0f);
+                    audGun.PlayOneShot(reloadSound, 1.0f);
                     totalAmmo -= 1;
                     clipTotal += 1;
                     AmmoUpdate();
@@ -168,7 +168,7 @@ public class ShootControl : MonoBehaviour
             }
             // The pump sound plays once at the end, whether the clip filled or the reserve ran
             // dry.
-            audPistol.PlayOneShot(pumpSound, 1.0f);
+            audGun.PlayOneShot(pumpSound, 1.0f);
             canShoot = true;
             canReload = true;
         }
@@ -197,7 +197,7 @@ public class ShootControl : MonoBehaviour
                 Instantiate(projectile, transform.position, transform.rotation);
                 transform.Rotate(-bulletSpread[0], Space.Self);
 
-                audPistol.PlayOneShot(shootSound, 1.0f);
+                audGun.PlayOneShot(shootSound, 1.0f);
                 clipTotal -= 1;
                 AmmoUpdate();
                 StartCoroutine(ShootTimer(shootingSpeed));
@@ -226,7 +226,7 @@ public class ShootControl : MonoBehaviour
                 {
                     isShooting = true;
                     Instantiate(projectile, transform.position, transform.rotation);
-                    audPistol.PlayOneShot(shootSound, 1.0f);
+                    audGun.PlayOneShot(shootSound, 1.0f);
                     clipTotal -= 1;
                     AmmoUpdate();
                     canShoot = false;
@@ -266,7 +266,7 @@ public class ShootControl : MonoBehaviour
                     Instantiate(projectile, transform.position, transform.rotation);
                     transform.Rotate(-bulletSpread[0], Space.Self);
 
-                    audPistol.PlayOneShot(shootSound, 1.0f);
+                    audGun.PlayOneShot(shootSound, 1.0f);
                     clipTotal -= 1;
                     AmmoUpdate();
                     StartCoroutine(ShootTimer(shootingSpeed));
@@ -310,7 +310,7 @@ public class ShootControl : MonoBehaviour
                     Instantiate(projectile, shotgunShot[i].transform.position, shotgunShot[i].transform.rotation);
                 }
 
-                audPistol.PlayOneShot(shootSound, 2.0f);
+                audGun.PlayOneShot(shootSound, 2.0f);
 
                 for (int i = 0; i < bulletSpread.Length; i++)
                 {
@@ -319,7 +319,7 @@ public class ShootControl : MonoBehaviour
                 // No pump sound after the last shell, since nothing is left to chamber.
                 if (clipTotal > 1)
                 {
-                    audPistol.PlayOneShot(pumpSound, 1.0f);
+                    audGun.PlayOneShot(pumpSound, 1.0f);
                 }
                 clipTotal -= 1;
                 AmmoUpdate();
@@ -342,7 +342,7 @@ public class ShootControl : MonoBehaviour
         canShoot = false;
         if (isShotgun == false)
         {
-            audPistol.PlayOneShot(reloadSound, 1.0f);
+            audGun.PlayOneShot(reloadSound, 1.0f);
         }              
         StartCoroutine(ReloadTimer(reloadSpeed));
     }
